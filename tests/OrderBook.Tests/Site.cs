@@ -40,11 +40,11 @@ namespace OrderBook.Tests
         ///<summary>
         ///Posts the page's form as it stands, with the event target and the changed fields (a null value leaves a field out).
         ///</summary>
-        public string PostBack(string strTarget, params string[] fieldValues)
+        public string PostBack(string strTarget, string strArgument, params string[] fieldValues)
         {
             Dictionary<string, string> form = Form();
             form["__EVENTTARGET"] = strTarget;
-            form["__EVENTARGUMENT"] = "";
+            form["__EVENTARGUMENT"] = strArgument;
             for (int i = 0; i < fieldValues.Length; i += 2)
             {
                 form.Remove(fieldValues[i]);
@@ -55,7 +55,7 @@ namespace OrderBook.Tests
 
         public string Click(string strButton, params string[] fieldValues)
         {
-            return PostBack("", fieldValues.Concat(new[] { strButton, "x" }).ToArray());
+            return PostBack("", "", fieldValues.Concat(new[] { strButton, "x" }).ToArray());
         }
 
         ///<summary>
@@ -67,8 +67,9 @@ namespace OrderBook.Tests
             foreach (Match input in Regex.Matches(Html, "<input [^>]*>"))
             {
                 string type = Attr(input.Value, "type"), name = Attr(input.Value, "name");
-                if (name != null && (type == "hidden" || type == "text" || ((type == "checkbox" || type == "radio") && input.Value.Contains("checked"))))
-                    form[name] = Attr(input.Value, "value") ?? "on";
+                bool choice = type == "checkbox" || type == "radio";
+                if (name != null && (type == "hidden" || type == "text" || (choice && input.Value.Contains("checked"))))
+                    form[name] = Attr(input.Value, "value") ?? (choice ? "on" : "");
             }
             foreach (Match select in Regex.Matches(Html, "<select [^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
             {
@@ -93,6 +94,15 @@ namespace OrderBook.Tests
         public string Row(int intSeqNo)
         {
             return Regex.Match(Html, "<tr name=\"" + intSeqNo + "\\$.*?</tr>", RegexOptions.Singleline).Value;
+        }
+
+        ///<summary>
+        ///The texts of a drop-down list's options.
+        ///</summary>
+        public List<string> Options(string strName)
+        {
+            return Regex.Matches(Regex.Match(Html, "<select name=\"" + strName + "\".*?</select>", RegexOptions.Singleline).Value, "<option[^>]*>([^<]*)<")
+                .Cast<Match>().Select(m => m.Groups[1].Value).ToList();
         }
 
         public string Value(string strName)
@@ -121,6 +131,12 @@ namespace OrderBook.Tests
     {
         const string ConString = "Host=127.0.0.1;Port=5432;Database=orderbook;Username=orderbook;Password=orderbook";
         static int intClients;
+
+        static Db()
+        {
+            Scalar("DELETE FROM mfsipregistration r USING mforders o WHERE o.ntransactionseqno = r.ntransactionseqno AND o.sgroupid = 'TG';"
+                + " DELETE FROM mforders WHERE sgroupid = 'TG'; DELETE FROM mfusers WHERE sgroupid = 'TG'");
+        }
 
         public static object Scalar(string strSql)
         {
