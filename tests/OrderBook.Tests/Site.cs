@@ -164,9 +164,9 @@ namespace OrderBook.Tests
         public static int Order(string strClient, string strSet = "norderstatus = 1")
         {
             int intSeqNo = Convert.ToInt32(Scalar("INSERT INTO mforders (stransactionno, suserid, sgroupid, nexchangecode, stransactiontype, nschemecode, stransactionmode,"
-                + " spurchasetype, nappamount, schannel, norderstatus, dtorderdate, screatedby, nexchorderno) VALUES ('TN', '" + strClient + "', 'TG', 3, 'P', 102, 'D', 'F', 1000,"
-                + " 'W', 1, current_date + time '12:00', '" + strClient + "', nextval('mforders_ntransactionseqno_seq') + 900000) RETURNING ntransactionseqno"));
-            Scalar("UPDATE mforders SET stransactionno = 'TN' || ntransactionseqno, " + strSet + " WHERE ntransactionseqno = " + intSeqNo);
+                + " spurchasetype, nappamount, schannel, norderstatus, dtorderdate, screatedby) VALUES ('TN', '" + strClient + "', 'TG', 3, 'P', 102, 'D', 'F', 1000,"
+                + " 'W', 1, current_date + time '12:00', '" + strClient + "') RETURNING ntransactionseqno"));
+            Scalar("UPDATE mforders SET stransactionno = 'TN' || ntransactionseqno, nexchorderno = 900000 + ntransactionseqno, " + strSet + " WHERE ntransactionseqno = " + intSeqNo);
             return intSeqNo;
         }
     }
