@@ -29,7 +29,7 @@ namespace OrderBook.Tests
         }
 
         [Fact]
-        public void TickingRowsFillsTheCancelListAndMoreFiltersOpenAndFold()
+        public void TickingRowsFillsTheCancelListMoreFiltersOpenAndFoldAndPrintPrints()
         {
             string client = Db.Client();
             int pending = Db.Order(client), confirmed = Db.Order(client, "norderstatus = 4"), newest = Db.Order(client);
@@ -37,10 +37,11 @@ namespace OrderBook.Tests
 
             string log = RunInChromium(browser.Html, "var boxes = CancelBoxes(), all = document.querySelector('#grdOrderBook th input'), hd = $id('hdTransNoType');"
                 + "[boxes[2], boxes[0], boxes[1], boxes[2], all, all].forEach(function (box) { box.click(); log.push(hd.value); });"
-                + "[1, 2].forEach(function () { $id('lnkFilter').click(); log.push($id('divFilter2').style.display + '/' + $id('hdFilter').value); });");
+                + "[1, 2].forEach(function () { $id('lnkFilter').click(); log.push($id('divFilter2').style.display + '/' + $id('hdFilter').value); });"
+                + "window.print = function () { log.push('printed'); }; $id('imgPrint').click();");
 
             Assert.Equal(string.Join(";", "|" + pending + "$P", "|" + newest + "$P|" + pending + "$P", "|" + newest + "$P|" + pending + "$P", "|" + newest + "$P",
-                "|" + newest + "$P|" + pending + "$P", "", "/0", "none/1"), log);
+                "|" + newest + "$P|" + pending + "$P", "", "/0", "none/1", "printed"), log);
         }
     }
 }

@@ -24,7 +24,7 @@ namespace OrderBook.Tests
             BaseAddress = new Uri("http://127.0.0.1:" + (Environment.GetEnvironmentVariable("PORT") ?? "8090") + "/")
         };
 
-        public string Html { get; private set; }
+        public string Html { get; set; }
         public HttpResponseMessage Response { get; private set; }
 
         public Browser(string strUser)
