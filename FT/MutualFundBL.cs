@@ -130,13 +130,12 @@ namespace FT.MutualFundBL
                     sbWhere.Append(" AND s.sschemename ILIKE '%" + strSchemeName + "%'");
                 }
 
-                string strColumnSql = " FROM mfcolumnconfig ORDER BY norder";
                 return DBHelper.Fill(strConnectionString, "SELECT " + string.Join(", ", lstColumns)
                     + " FROM mforders o JOIN mfschemes s ON s.nschemecode = o.nschemecode JOIN mfamc a ON a.samccode = s.samccode"
                     + " JOIN mfexchangemaster e ON e.nexchangecode = o.nexchangecode JOIN mforderstatusmaster st ON st.serrorcode = o.norderstatus"
                     + " JOIN mfusers u ON u.suserid = o.suserid AND u.sgroupid = o.sgroupid LEFT JOIN mfcolorcode c ON c.ncolorcodeid = s.ncolorcodeid"
                     + " WHERE " + sbWhere + " ORDER BY o.ntransactionseqno DESC;"
-                    + " SELECT ncolid" + strColumnSql + ";"
+                    + " SELECT ncolid FROM mfcolumnconfig ORDER BY norder;"
                     + " SELECT ncolid, sdisplayname, sdatacssclass, sheadercssclass, sfootercssclass, nwidth, stooltiptext FROM mfcolumnconfig WHERE bshow ORDER BY norder",
                     lstValues.ToArray());
             });
@@ -272,6 +271,7 @@ namespace FT.MutualFundBL
         private readonly string strOrderNumber;
         private readonly string strExchOrderNo;
         private readonly string strClientCode;
+        private readonly int intOrderStatus;
 
         public bool IsDetailsRetrieved { get; private set; }
         public int ExchangeCode { get; private set; }
@@ -280,7 +280,7 @@ namespace FT.MutualFundBL
         public TransactionDetails(string strOrderNumber, string strOrderType, string strConnectionString)
         {
             this.strOrderNumber = strOrderNumber;
-            DataTable dtOrder = DBHelper.Fill(strConnectionString, "SELECT o.nexchangecode, o.nexchorderno, o.suserid, u.sbseuccmode FROM mforders o"
+            DataTable dtOrder = DBHelper.Fill(strConnectionString, "SELECT o.nexchangecode, o.nexchorderno, o.suserid, o.norderstatus, u.sbseuccmode FROM mforders o"
                 + " JOIN mfusers u ON u.suserid = o.suserid AND u.sgroupid = o.sgroupid WHERE o.ntransactionseqno = @p0 AND o.stransactiontype = @p1",
                 Convert.ToInt32(strOrderNumber), strOrderType).Tables[0];
             IsDetailsRetrieved = dtOrder.Rows.Count > 0;
@@ -289,6 +289,7 @@ namespace FT.MutualFundBL
                 ExchangeCode = Convert.ToInt32(dtOrder.Rows[0]["nexchangecode"]);
                 strExchOrderNo = Convert.ToString(dtOrder.Rows[0]["nexchorderno"]);
                 strClientCode = Convert.ToString(dtOrder.Rows[0]["suserid"]);
+                intOrderStatus = Convert.ToInt32(dtOrder.Rows[0]["norderstatus"]);
                 BSEUCCMode = Convert.ToString(dtOrder.Rows[0]["sbseuccmode"]);
             }
         }
@@ -316,8 +317,7 @@ namespace FT.MutualFundBL
         public GenericResponse CancelOnlineTransaction(int intStatus, string strUserName, string strRemarks, string strConnectionString, string strXPlazaStatus,
             string strRejectReason, string strBSEUCCMode)
         {
-            if (DBHelper.Fill(strConnectionString, "SELECT 1 FROM mforders WHERE ntransactionseqno = @p0 AND norderstatus = @p1",
-                Convert.ToInt32(strOrderNumber), (int)MasterEnums.OrderBookStatus.NEW).Tables[0].Rows.Count == 0)
+            if (intOrderStatus != (int)MasterEnums.OrderBookStatus.NEW)
             {
                 return CancelOrRejectTransaction(intStatus, strUserName, strRemarks, strConnectionString, strXPlazaStatus, strRejectReason, strBSEUCCMode, true);
             }
