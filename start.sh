@@ -52,7 +52,7 @@ CONF
 nginx -p "$RUN" -c "$RUN/nginx.conf"
 
 for _ in $(seq 60); do
-    curl -sf -o /dev/null "http://127.0.0.1:$PORT/SignIn.axd?user=" || [ "$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$PORT/SignIn.axd?user=")" = 403 ] && break
+    [ "$(curl -s -o /dev/null -w '%{http_code}' "http://127.0.0.1:$PORT/SignIn.axd?user=")" = 403 ] && break
     sleep 1
 done
 echo "Order book: http://127.0.0.1:$PORT/MF/frmOrderBook.aspx (sign in first: http://127.0.0.1:$PORT/SignIn.axd?user=C1001)"

@@ -25,7 +25,8 @@ namespace OrderBook.Tests
             browser.Click("btnSubmit", "ddlSubTransaction", "XSIP", "txtFromDate", DateTime.Today.AddDays(-2).ToString("dd-MM-yyyy"));
             Assert.Equal(new[] { nfo + "$SIP" }, browser.Rows());
             browser.PostBack("ddlTransaction", "", "ddlTransaction", "A");
-            Assert.Equal(new[] { older + "$SIP", nfo + "$SIP", xip + "$R", P(bse) }, browser.Click("btnSubmit") == null ? null : browser.Rows());
+            browser.Click("btnSubmit");
+            Assert.Equal(new[] { older + "$SIP", nfo + "$SIP", xip + "$R", P(bse) }, browser.Rows());
 
             browser.Click("btnSubmit", "txtFromDate", Today);
             Assert.Equal(new[] { nfo + "$SIP", xip + "$R", P(bse) }, browser.Rows());
