@@ -674,7 +674,7 @@ public partial class MF_frmOrderBook : FT.BasePage
 
                         if (trxnDetails.IsDetailsRetrieved)
                         {
-                            if (trxnDetails.ExchangeCode == 3 && MFConfigManager.MF_BSE_STARMF_ONLINE_MODE == "ON")
+                            if (trxnDetails.ExchangeCode == (int)MasterEnums.MFExchange.BSE && MFConfigManager.MF_BSE_STARMF_ONLINE_MODE == "ON")
                             {
                                 cancelResponse = trxnDetails.CancelOnlineTransaction((int)MasterEnums.MFOrderStatus.CANCELLATION, strUserName, "", SessionManager.GetLoggedinUser.UserInfo.MFConString, ConfigManager.XPLAZA_STATUS, "", trxnDetails.BSEUCCMode);
                             }
@@ -1623,7 +1623,7 @@ public partial class MF_frmOrderBook : FT.BasePage
                         {
                             if (strModifyAllowed == "1")
                             {
-                                if (strExchangeCode == "3" && strOrderStatus != "1" && strTransactionType == "SIP")
+                                if (strExchangeCode == ((int)MasterEnums.MFExchange.BSE).ToString() && strOrderStatus != ((int)MasterEnums.OrderBookStatus.NEW).ToString() && strTransactionType == "SIP")
                                 {
                                     hoModify.Style.Add("display", "none");
                                 }
@@ -1646,7 +1646,7 @@ public partial class MF_frmOrderBook : FT.BasePage
 
                     if (strColId == ((int)MasterEnums.ColId.Client_Status).ToString())
                     {
-                        if (grRow.Cells[i].Text == "9")
+                        if (grRow.Cells[i].Text == LoggedinUser.INACTIVE_STATUS.ToString())
                         {
                             hoModify.Style.Add("display", "none");
                         }
@@ -1671,7 +1671,7 @@ public partial class MF_frmOrderBook : FT.BasePage
                         chkSelect.Enabled = false;
                     }
 
-                    if (strExchangeCode == "1" && MFConfigManager.IS_RTA_PAYMENT_MODE_DIRECT_TRANSFER)
+                    if (strExchangeCode == ((int)MasterEnums.MFExchange.XIP).ToString() && MFConfigManager.IS_RTA_PAYMENT_MODE_DIRECT_TRANSFER)
                     {
                         if (strTransactionType == "P" || strTransactionType == "SIP")
                         {
@@ -1732,11 +1732,11 @@ public partial class MF_frmOrderBook : FT.BasePage
         if (dtColumnsTable.Rows.Count > 0)
         {
             DataRow drClientStatus = dtColumnsTable.NewRow();
-            drClientStatus["nColId"] = "100001";
+            drClientStatus["nColId"] = ((int)MasterEnums.ColId.Client_Status).ToString();
             dtColumnsTable.Rows.Add(drClientStatus);
 
             DataRow drClientNotAllowedToModify = dtColumnsTable.NewRow();
-            drClientNotAllowedToModify["nColId"] = "100002";
+            drClientNotAllowedToModify["nColId"] = ((int)MasterEnums.ColId.Client_Not_Allowed_to_Modify).ToString();
             dtColumnsTable.Rows.Add(drClientNotAllowedToModify);
 
             #region Add columns,  create bound columns, set the properties
