@@ -9,11 +9,11 @@ using FT;
 using FT.GenericBL;
 using FT.MutualFundBL;
 
-public partial class MF_frmOrderBook : FT.BasePage
+public partial class MF_frmOrderBook : BasePage
 {
     DataTable dtTempTable;
     DataTable dtOrderBookTable;
-    Dictionary<string, FT.MutualFundBL.MFManager.ColumnTemplate> dcAllowedColumns = new Dictionary<string, FT.MutualFundBL.MFManager.ColumnTemplate>();
+    Dictionary<string, MFManager.ColumnTemplate> dcAllowedColumns = new Dictionary<string, MFManager.ColumnTemplate>();
     int iColorCodeDescIndex = -1;
     private static int VAL_CANCELALL_INDEX = -1;
     private static int VAL_VIEW_INDEX = -1;
@@ -23,8 +23,8 @@ public partial class MF_frmOrderBook : FT.BasePage
     DataSet dsOrdBook;
     GridViewRow gvHeaderRow;
     bool bExcelFlag = false;
-    protected string strGroupIdText = FT.GenericBL.AdminConfigManager.GROUPID_TEXT;
-    DataTable dtColorCode = CacheManager.GetMFMasterFromCache((int)FT.GenericBL.MasterEnums.MasterTable.MFCOLORCODE, "MFCOLORCODE");
+    protected string strGroupIdText = AdminConfigManager.GROUPID_TEXT;
+    DataTable dtColorCode = CacheManager.GetMFMasterFromCache((int)MasterEnums.MasterTable.MFCOLORCODE, "MFCOLORCODE");
     protected string strCurrentDate = DateTime.Now.ToString("dd-MM-yyyy");
 
     #region Page Load event
@@ -55,7 +55,7 @@ public partial class MF_frmOrderBook : FT.BasePage
                     hdAdminUser.Value = "true";
 
                     TimeSpan dateDiff = TimeSpan.FromDays(Convert.ToDouble(MFConfigManager.MF_ORDERBOOK_DEFAULT_DAY_RANGE));
-                    DateTime lastDate = (DateTime.Today).Subtract(dateDiff);
+                    DateTime lastDate = DateTime.Today.Subtract(dateDiff);
                     txtFromDate.Text = lastDate.ToString("dd-MM-yyyy");
                     txtToDate.Text = DateTime.Now.ToString("dd-MM-yyyy");
 
@@ -205,7 +205,7 @@ public partial class MF_frmOrderBook : FT.BasePage
             strExchangeIds = SessionManager.GetLoggedinUser.UserMFExchangeId;
         }
 
-        dtExchanges = MFManager.GetAllowedExchange(CacheManager.GetMFMasterFromCache((int)FT.GenericBL.MasterEnums.MasterTable.MFExchangeMaster, "MFExchangeMaster"), strExchangeIds, GenericConfigManager.IsAdminUser);
+        dtExchanges = MFManager.GetAllowedExchange(CacheManager.GetMFMasterFromCache((int)MasterEnums.MasterTable.MFExchangeMaster, "MFExchangeMaster"), strExchangeIds, GenericConfigManager.IsAdminUser);
         if (GenericConfigManager.IsAdminUser == false)
         {
             if (!MFManager.IsExchangeModeAllowed(dtExchanges.Copy()))
@@ -230,7 +230,7 @@ public partial class MF_frmOrderBook : FT.BasePage
             ddlExchange.DataBind();
       
         ListItem li = new ListItem();
-        li.Value = 0.ToString();
+        li.Value = "0";
         li.Text = "All";
         ddlExchange.Items.Insert(0, li);
     }
@@ -286,7 +286,7 @@ public partial class MF_frmOrderBook : FT.BasePage
         ddlAMCName.DataBind();
 
         ListItem li = new ListItem();
-        li.Value = 0.ToString();
+        li.Value = "0";
         li.Text = "All";
         ddlAMCName.Items.Insert(0, li);    
     }
@@ -300,7 +300,7 @@ public partial class MF_frmOrderBook : FT.BasePage
     ///</summary>
     private void BindTransactionList()
     {
-        ddlTransaction.DataSource = CacheManager.GetMFMasterFromCache((int)FT.GenericBL.MasterEnums.MasterTable.MFTransactionMaster, "MFTransactionMaster");
+        ddlTransaction.DataSource = CacheManager.GetMFMasterFromCache((int)MasterEnums.MasterTable.MFTransactionMaster, "MFTransactionMaster");
         ddlTransaction.DataTextField = "sTransactionType";
         ddlTransaction.DataValueField = "sTransactionVal";
         ddlTransaction.DataBind();
@@ -320,7 +320,7 @@ public partial class MF_frmOrderBook : FT.BasePage
     ///</summary>
     private void GetOrderStatusList()
     {
-        DataTable dtOrderStatusList = MFManager.GetOrderStatusList(CacheManager.GetMFMasterFromCache((int)FT.GenericBL.MasterEnums.MasterTable.MFOrderStatusMaster, "MFOrderStatusMaster"), "OB");
+        DataTable dtOrderStatusList = MFManager.GetOrderStatusList(CacheManager.GetMFMasterFromCache((int)MasterEnums.MasterTable.MFOrderStatusMaster, "MFOrderStatusMaster"), "OB");
 
         if (dtOrderStatusList != null && dtOrderStatusList.Rows.Count > 0)
         {
@@ -331,7 +331,7 @@ public partial class MF_frmOrderBook : FT.BasePage
         }
 
         ListItem li = new ListItem();
-        li.Value = 0.ToString();
+        li.Value = "0";
         li.Text = "All";
         ddlOrderStatus.Items.Insert(0, li);
         ddlOrderStatus.SelectedIndex = 0;
@@ -522,8 +522,7 @@ public partial class MF_frmOrderBook : FT.BasePage
                         }
                     }
 
-                    string strResourceValue = ResourceManager.GetCultureSpecificNames(e.Row.Cells[i].Text);
-                    e.Row.Cells[i].Text = strResourceValue;
+                    e.Row.Cells[i].Text = ResourceManager.GetCultureSpecificNames(e.Row.Cells[i].Text);
                 }
             }
 
@@ -539,7 +538,7 @@ public partial class MF_frmOrderBook : FT.BasePage
                 {
                     foreach (DataRow dr in dtColorCode.Rows)
                     {
-                        if (e.Row.Cells[iColorCodeDescIndex].Text.ToUpper().ToString() == (dr["sColorDescription"].ToString().ToUpper()))
+                        if (e.Row.Cells[iColorCodeDescIndex].Text.ToUpper() == (dr["sColorDescription"].ToString().ToUpper()))
                         {
                             e.Row.Cells[iColorCodeDescIndex].BackColor = System.Drawing.ColorTranslator.FromHtml(dr["sColorHexCode"].ToString());
                             e.Row.Cells[iColorCodeDescIndex].ForeColor = System.Drawing.Color.Black;
@@ -568,15 +567,10 @@ public partial class MF_frmOrderBook : FT.BasePage
     {
         try
         {
-            object objKeyVal = null;
-            string strChangeOption = string.Empty;
-            string strTransactionNumber = string.Empty;
             DataKey objDataKey = grdOrderBook.DataKeys[e.NewEditIndex];
 
-            objKeyVal = objDataKey.Values[1];
-            strTransactionNumber = objKeyVal.ToString().Trim();
-            objKeyVal = objDataKey.Values[2];
-            strChangeOption = objKeyVal.ToString().Trim();
+            string strTransactionNumber = objDataKey.Values[1].ToString().Trim();
+            string strChangeOption = objDataKey.Values[2].ToString().Trim();
 
             string strURlpage = string.Empty;
 
@@ -660,15 +654,12 @@ public partial class MF_frmOrderBook : FT.BasePage
                     strTransNo = strResponse_split[0];
                     strTransType = strResponse_split[1];
                     DataKey objDataKey = grdOrderBook.DataKeys[i];
-                    object objKeyVal = null;
-                    objKeyVal = objDataKey.Values[0];
-                    string strOrderNumber = objKeyVal.ToString().Trim();
-                    objKeyVal = objDataKey.Values[2];
-                    string strOrderType = objKeyVal.ToString().Trim();
+                    string strOrderNumber = objDataKey.Values[0].ToString().Trim();
+                    string strOrderType = objDataKey.Values[2].ToString().Trim();
 
                     if (strTransNo == strOrderNumber && strTransType == strOrderType)
                     {
-                        GenericResponse cancelResponse = new GenericResponse();
+                        GenericResponse cancelResponse;
 
                         TransactionDetails trxnDetails = new TransactionDetails(strOrderNumber, strOrderType, SessionManager.GetLoggedinUser.UserInfo.MFConString);
 
@@ -1118,7 +1109,7 @@ public partial class MF_frmOrderBook : FT.BasePage
     {
         for (int i = 0; i < dtAllowedColumns.Rows.Count; i++)
         {
-            FT.MutualFundBL.MFManager.ColumnTemplate columnTemplate = new FT.MutualFundBL.MFManager.ColumnTemplate();
+            MFManager.ColumnTemplate columnTemplate = new MFManager.ColumnTemplate();
             columnTemplate.DisplayName = dtAllowedColumns.Rows[i]["sDisplayName"].ToString();
             columnTemplate.DataCSSClass = dtAllowedColumns.Rows[i]["sDataCSSClass"].ToString();
             columnTemplate.HeaderCSSClass = dtAllowedColumns.Rows[i]["sHeaderCSSClass"].ToString();
@@ -1129,7 +1120,7 @@ public partial class MF_frmOrderBook : FT.BasePage
                 dcAllowedColumns.Add(dtAllowedColumns.Rows[i]["nColId"].ToString(), columnTemplate);
         }
 
-        FT.MutualFundBL.MFManager.ColumnTemplate tempClientStatus = new FT.MutualFundBL.MFManager.ColumnTemplate();
+        MFManager.ColumnTemplate tempClientStatus = new MFManager.ColumnTemplate();
         tempClientStatus.DisplayName = "ClientStatus";
         tempClientStatus.DataCSSClass = "txtCt";
         tempClientStatus.HeaderCSSClass = "txtCt";
@@ -1139,7 +1130,7 @@ public partial class MF_frmOrderBook : FT.BasePage
         if (!dcAllowedColumns.ContainsKey(((int)MasterEnums.ColId.Client_Status).ToString()))
             dcAllowedColumns.Add(((int)MasterEnums.ColId.Client_Status).ToString(), tempClientStatus);
 
-        FT.MutualFundBL.MFManager.ColumnTemplate tempClientNotAllowedToModify = new FT.MutualFundBL.MFManager.ColumnTemplate();
+        MFManager.ColumnTemplate tempClientNotAllowedToModify = new MFManager.ColumnTemplate();
         tempClientNotAllowedToModify.DisplayName = "ClientStatus";
         tempClientNotAllowedToModify.DataCSSClass = "txtCt";
         tempClientNotAllowedToModify.HeaderCSSClass = "txtCt";
@@ -1591,7 +1582,7 @@ public partial class MF_frmOrderBook : FT.BasePage
 
                         hoModify.Attributes.Add("onclick", "javascript:return PopulateScripInOE('OB','"
                                                  + HttpUtility.JavaScriptStringEncode(strClientId) + "','" + HttpUtility.JavaScriptStringEncode(strGroupId) + "','" + HttpUtility.JavaScriptStringEncode(strSchemeCode) + "','" + HttpUtility.JavaScriptStringEncode(strSchemeName) + "','" + HttpUtility.JavaScriptStringEncode(strAMCCode) + "','"
-                                                 + HttpUtility.JavaScriptStringEncode(strTransactionType) + "','" + HttpUtility.JavaScriptStringEncode(strExchangeCode) + "','" + 2.ToString() + "','" + HttpUtility.JavaScriptStringEncode(strOrderType) + "','"
+                                                 + HttpUtility.JavaScriptStringEncode(strTransactionType) + "','" + HttpUtility.JavaScriptStringEncode(strExchangeCode) + "','2','" + HttpUtility.JavaScriptStringEncode(strOrderType) + "','"
                                                  + HttpUtility.JavaScriptStringEncode(strBeneficiaryId) + "','" + HttpUtility.JavaScriptStringEncode(strAllocationMode) + "','" + HttpUtility.JavaScriptStringEncode(strQuantity) + "','" + HttpUtility.JavaScriptStringEncode(strDPClientId) + "');");
                     }
 
@@ -1759,7 +1750,7 @@ public partial class MF_frmOrderBook : FT.BasePage
 
                     this.grdOrderBook.Columns.Add(colButton);
                 }
-                else if (strIndex == (((int)MasterEnums.ColId.CANCEL_BUTTON)).ToString())
+                else if (strIndex == ((int)MasterEnums.ColId.CANCEL_BUTTON).ToString())
                 {
                     CheckBoxField orCancelCheckBoxField = new CheckBoxField();
                     orCancelCheckBoxField.HeaderText = strIndex;
