@@ -634,25 +634,25 @@ public partial class MF_frmOrderBook : BasePage
             string strUserName = SessionManager.GetLoggedinUser.UserUniqueId;
             int intRecordCount = grdOrderBook.Rows.Count;
 
-            string strHstxnno = hdTransNoType.Value;
-            if (strHstxnno.StartsWith("|") == true)
+            string strSelectedOrders = hdTransNoType.Value;
+            if (strSelectedOrders.StartsWith("|") == true)
             {
-                strHstxnno = strHstxnno.Substring(1, strHstxnno.Length - 1);
+                strSelectedOrders = strSelectedOrders.Substring(1, strSelectedOrders.Length - 1);
             }
 
-            string[] strHstxnno_split = strHstxnno.Split('|');
+            string[] strSelectedOrders_split = strSelectedOrders.Split('|');
 
             string strTransNo = string.Empty;
             string strTransType = string.Empty;
-            int intResponseCount = strHstxnno_split.Length;
+            int intSelectedCount = strSelectedOrders_split.Length;
 
-            for (int int_resp = 0; int_resp < intResponseCount; int_resp++)
+            for (int intSelected = 0; intSelected < intSelectedCount; intSelected++)
             {
                 for (int i = 0; i < intRecordCount; i++)
                 {
-                    string[] strResponse_split = strHstxnno_split[int_resp].Split('$');
-                    strTransNo = strResponse_split[0];
-                    strTransType = strResponse_split[1];
+                    string[] strOrder_split = strSelectedOrders_split[intSelected].Split('$');
+                    strTransNo = strOrder_split[0];
+                    strTransType = strOrder_split[1];
                     DataKey objDataKey = grdOrderBook.DataKeys[i];
                     string strOrderNumber = objDataKey.Values[0].ToString().Trim();
                     string strOrderType = objDataKey.Values[2].ToString().Trim();
@@ -674,7 +674,7 @@ public partial class MF_frmOrderBook : BasePage
                                 cancelResponse = trxnDetails.CancelOrRejectTransaction((int)MasterEnums.MFOrderStatus.CANCELLATION, strUserName, "", SessionManager.GetLoggedinUser.UserInfo.MFConString, ConfigManager.XPLAZA_STATUS, "", trxnDetails.BSEUCCMode, true);
                             }
 
-                            if (intResponseCount == 1 && cancelResponse.Messages.Count > 0)
+                            if (intSelectedCount == 1 && cancelResponse.Messages.Count > 0)
                             {
                                 BasePage.ShowCustomizedErrorMessage(cancelResponse.Messages[0], Page, GetType());
                             }
@@ -1286,8 +1286,8 @@ public partial class MF_frmOrderBook : BasePage
                 string strDPClientId = string.Empty;
                 string strModifyAllowed = string.Empty;
                 string strOrderStatus = string.Empty;
-                HyperLink hoModify = new HyperLink();
-                HyperLink hoView = new HyperLink();
+                HyperLink lnkModify = new HyperLink();
+                HyperLink lnkView = new HyperLink();
                 CheckBox chkSelect = new CheckBox();
                 string strNSDLDPId = string.Empty;
                 string strNSDLClientId = string.Empty;
@@ -1547,26 +1547,26 @@ public partial class MF_frmOrderBook : BasePage
 
                     if (strColId == ((int)MasterEnums.ColId.CANCEL_BUTTON).ToString())
                     {
-                        CheckBox ohCheckBox = (CheckBox)grRow.Cells[i].Controls[0];
+                        CheckBox chkCancel = (CheckBox)grRow.Cells[i].Controls[0];
                         grRow.Attributes.Add("name", strTransactionNumber + "$" + strTransactionType);
-                        ohCheckBox.Attributes.Add("onclick", "javascript:return MarkCancelAll(this);");
-                        ohCheckBox.Enabled = bCanModify;
+                        chkCancel.Attributes.Add("onclick", "javascript:return MarkCancelAll(this);");
+                        chkCancel.Enabled = bCanModify;
                     }
 
                     if (strColId == ((int)MasterEnums.ColId.MFVIEW).ToString())
                     {
-                        hoView.Text = "View";
-                        hoView.NavigateUrl = "#";
-                        hoView.CssClass = "lnkTxt";
+                        lnkView.Text = "View";
+                        lnkView.NavigateUrl = "#";
+                        lnkView.CssClass = "lnkTxt";
                         VAL_VIEW_INDEX = i;
                     }
 
                     if (strColId == ((int)MasterEnums.ColId.MFORDERMODIFY).ToString())
                     {
-                        hoModify.Text = "Modify";
-                        hoModify.NavigateUrl = "#";
+                        lnkModify.Text = "Modify";
+                        lnkModify.NavigateUrl = "#";
 
-                        grRow.Cells[i].Controls.Add(hoModify);
+                        grRow.Cells[i].Controls.Add(lnkModify);
                         VAL_MODIFY_INDEX = i;
 
                         strSchemeName = strSchemeName.Replace('\'', '`');
@@ -1580,7 +1580,7 @@ public partial class MF_frmOrderBook : BasePage
                             strTransactionType = "Switch";
                         }
 
-                        hoModify.Attributes.Add("onclick", "javascript:return PopulateScripInOE('OB','"
+                        lnkModify.Attributes.Add("onclick", "javascript:return PopulateScripInOE('OB','"
                                                  + HttpUtility.JavaScriptStringEncode(strClientId) + "','" + HttpUtility.JavaScriptStringEncode(strGroupId) + "','" + HttpUtility.JavaScriptStringEncode(strSchemeCode) + "','" + HttpUtility.JavaScriptStringEncode(strSchemeName) + "','" + HttpUtility.JavaScriptStringEncode(strAMCCode) + "','"
                                                  + HttpUtility.JavaScriptStringEncode(strTransactionType) + "','" + HttpUtility.JavaScriptStringEncode(strExchangeCode) + "','2','" + HttpUtility.JavaScriptStringEncode(strOrderType) + "','"
                                                  + HttpUtility.JavaScriptStringEncode(strBeneficiaryId) + "','" + HttpUtility.JavaScriptStringEncode(strAllocationMode) + "','" + HttpUtility.JavaScriptStringEncode(strQuantity) + "','" + HttpUtility.JavaScriptStringEncode(strDPClientId) + "');");
@@ -1595,15 +1595,15 @@ public partial class MF_frmOrderBook : BasePage
 
                     if (strColId == "36" && bExcelFlag == false)
                     {
-                        HyperLink hoSchemeName = new HyperLink();
-                        hoSchemeName.Text = grRow.Cells[i].Text;
+                        HyperLink lnkSchemeName = new HyperLink();
+                        lnkSchemeName.Text = grRow.Cells[i].Text;
                         string strViewSchemeURL = "../MF/frmViewScheme.aspx?SC=" + strSchemeCode + "&EC=" + strExchangeCode;
 
-                        hoSchemeName.Attributes.Add("onclick", "javascript:return PopUpVS('" + HttpUtility.JavaScriptStringEncode(strViewSchemeURL) + "','" + HttpUtility.JavaScriptStringEncode(Session.SessionID) + "')");
-                        hoSchemeName.NavigateUrl = "#";
-                        hoSchemeName.CssClass = "mwSymTxt";
-                        hoSchemeName.Target = "_blank";
-                        grRow.Cells[i].Controls.Add(hoSchemeName);
+                        lnkSchemeName.Attributes.Add("onclick", "javascript:return PopUpVS('" + HttpUtility.JavaScriptStringEncode(strViewSchemeURL) + "','" + HttpUtility.JavaScriptStringEncode(Session.SessionID) + "')");
+                        lnkSchemeName.NavigateUrl = "#";
+                        lnkSchemeName.CssClass = "mwSymTxt";
+                        lnkSchemeName.Target = "_blank";
+                        grRow.Cells[i].Controls.Add(lnkSchemeName);
                         grRow.Cells[i].Wrap = true;
                     }
 
@@ -1616,21 +1616,21 @@ public partial class MF_frmOrderBook : BasePage
                             {
                                 if (strExchangeCode == ((int)MasterEnums.MFExchange.BSE).ToString() && strOrderStatus != ((int)MasterEnums.OrderBookStatus.NEW).ToString() && strTransactionType == "SIP")
                                 {
-                                    hoModify.Style.Add("display", "none");
+                                    lnkModify.Style.Add("display", "none");
                                 }
                                 else
                                 {
-                                    hoModify.Style.Add("display", "");
+                                    lnkModify.Style.Add("display", "");
                                 }
                             }
                             else
                             {
-                                hoModify.Style.Add("display", "none");
+                                lnkModify.Style.Add("display", "none");
                             }
                         }
                         else
                         {
-                            hoModify.Style.Add("display", "none");
+                            lnkModify.Style.Add("display", "none");
                         }
                     }
                     #endregion
@@ -1639,7 +1639,7 @@ public partial class MF_frmOrderBook : BasePage
                     {
                         if (grRow.Cells[i].Text == LoggedinUser.INACTIVE_STATUS.ToString())
                         {
-                            hoModify.Style.Add("display", "none");
+                            lnkModify.Style.Add("display", "none");
                         }
                         grRow.Cells[i].Style.Add("display", "none");
                         VAL_CLIENT_STATUS_INDEX = i;
@@ -1649,7 +1649,7 @@ public partial class MF_frmOrderBook : BasePage
                     {
                         if (grRow.Cells[i].Text == "0")
                         {
-                            hoModify.Style.Add("display", "none");
+                            lnkModify.Style.Add("display", "none");
                             chkSelect.Enabled = false;
                         }
                         grRow.Cells[i].Style.Add("display", "none");
@@ -1658,7 +1658,7 @@ public partial class MF_frmOrderBook : BasePage
 
                     if (GenericConfigManager.IsAdminUser == false && IsInactiveUser)
                     {
-                        hoModify.Style.Add("display", "none");
+                        lnkModify.Style.Add("display", "none");
                         chkSelect.Enabled = false;
                     }
 
@@ -1666,7 +1666,7 @@ public partial class MF_frmOrderBook : BasePage
                     {
                         if (strTransactionType == "P" || strTransactionType == "SIP")
                         {
-                            hoModify.Style.Add("display", "none");
+                            lnkModify.Style.Add("display", "none");
                             chkSelect.Enabled = false;
                         }
                     }
@@ -1752,15 +1752,15 @@ public partial class MF_frmOrderBook : BasePage
                 }
                 else if (strIndex == ((int)MasterEnums.ColId.CANCEL_BUTTON).ToString())
                 {
-                    CheckBoxField orCancelCheckBoxField = new CheckBoxField();
-                    orCancelCheckBoxField.HeaderText = strIndex;
+                    CheckBoxField colCheckBox = new CheckBoxField();
+                    colCheckBox.HeaderText = strIndex;
 
                     if (dcAllowedColumns.ContainsKey(strIndex))
                     {
-                        orCancelCheckBoxField.HeaderStyle.Width = dcAllowedColumns[strIndex].ColumnWidth;
+                        colCheckBox.HeaderStyle.Width = dcAllowedColumns[strIndex].ColumnWidth;
                     }
 
-                    this.grdOrderBook.Columns.Add(orCancelCheckBoxField);
+                    this.grdOrderBook.Columns.Add(colCheckBox);
                 }
                 else
                 {
